@@ -134,7 +134,7 @@ namespace PWID
 
     public interface IPACTwareGUIThreadInvoker
     {
-        IAsyncResult BeginInvoke(Delegate method, params object[] args);
+        object BeginInvoke(Delegate method, params object[] args);
     }
 
     public interface IPACTwareUIKernelEvents
