@@ -46,7 +46,8 @@ namespace PWDO_TCI {
         /// <summary>
         /// An empty file name drops the current description and shows message 101. This is the case
         /// when the command line carries no /TCI= or -TCI= switch. A missing file shows message 102
-        /// and keeps the current description.
+        /// and keeps the current description. In every case the first clsPWDO then gets the current
+        /// description, null when it was dropped.
         /// </summary>
         private void LoadTPF(string file) {
             try {
@@ -111,18 +112,18 @@ namespace PWDO_TCI {
                                     }
                                 }
                             }
-                            // update TCI Device Parameters
-                            PWID.IPACTwareDeviceCollection devCol = ((PWID.IPACTwareKernelInt)m_PWBO).DeviceObjects();
-                            clsPWDO pwdo = null;
-                            // Only the first clsPWDO in the device collection receives the
-                            // description.
-                            for (int i = 1; i <= devCol.Count; i++) {
-                                pwdo = devCol.Item(i) as clsPWDO;
-                                if (pwdo != null) {
-                                    pwdo.UpdateTCIVariables(m_TpfDesc);
-                                    break;
-                                }
-                            }
+                        }
+                    }
+                    // update TCI Device Parameters
+                    PWID.IPACTwareDeviceCollection devCol = ((PWID.IPACTwareKernelInt)m_PWBO).DeviceObjects();
+                    clsPWDO pwdo = null;
+                    // Only the first clsPWDO in the device collection receives the
+                    // description.
+                    for (int i = 1; i <= devCol.Count; i++) {
+                        pwdo = devCol.Item(i) as clsPWDO;
+                        if (pwdo != null) {
+                            pwdo.UpdateTCIVariables(m_TpfDesc);
+                            break;
                         }
                     }
                 }

@@ -5,26 +5,11 @@ namespace PWDO_TCI.Tests
 {
     public class TpfTests
     {
-        internal const string TPF =
-            "<InvocationInterface xmlns=\"urn:tci\">" +
-            "<General PlcName=\"PLC1\" CommServer-ProgID=\"Comm.Server\"/>" +
-            "<SubsystemList>" +
-            "<SubsystemItem ID=\"S1\" Name=\"Line1\"><DeviceList>" +
-            "<DeviceItem DeviceReference=\"R1\" Name=\"Pump\" IsSelected=\"tRuE\"><ParameterList>" +
-            "<ParameterItem Name=\"BusAddress\" Value=\"5\"/><ParameterItem Name=\"UserComment\" Value=\"left pump\"/>" +
-            "</ParameterList></DeviceItem>" +
-            "<DeviceItem DeviceReference=\"R2\" Name=\"Valve\" IsSelected=\"false\"/>" +
-            "</DeviceList></SubsystemItem>" +
-            "<SubsystemItem ID=\"S2\" Name=\"Line2\"><DeviceList>" +
-            "<DeviceItem DeviceReference=\"R3\" Name=\"Motor\"><ParameterList><ParameterItem Name=\"BusAddress\" Value=\"7\"/></ParameterList></DeviceItem>" +
-            "</DeviceList></SubsystemItem>" +
-            "</SubsystemList></InvocationInterface>";
-
         [Fact]
         public void TciProjectFileIsReadIntoItsDevices()
         {
             string file = Path.GetTempFileName();
-            File.WriteAllText(file, TPF);
+            File.WriteAllText(file, TestFrame.TPF);
             clsTPFDescription desc = clsTPFDescription.CreateObject(file);
             File.Delete(file);
 
