@@ -819,6 +819,7 @@ namespace PWDO_TCI
             set
             {
                 this.m_Language = value;
+                this.m_MainLanguage.SetLanguageLcid(value, false);
             }
         }
 
