@@ -1,5 +1,8 @@
 using Frame;
+using PWID;
+using PWUtil4;
 using System;
+using System.Collections.Generic;
 using System.IO;
 using Xunit;
 
@@ -46,6 +49,22 @@ namespace PWDO_TCI.Tests
         }
 
         /// <summary>
+        /// Project node N (1-based), as the frame's project holds it.
+        /// </summary>
+        public IPACTwareProjectNode Node(int n)
+        {
+            return ((IPACTwareProjectNodeCollection)m_Frame.Kernel.Project.Nodes).Item(n);
+        }
+
+        /// <summary>
+        /// The project node that the device object created.
+        /// </summary>
+        public IPACTwareProjectNode TciNode()
+        {
+            return (IPACTwareProjectNode)m_Frame.Kernel.Project.Nodes.Find(node => node is clsTCIProjectNode);
+        }
+
+        /// <summary>
         /// Runs the commands and returns what they printed.
         /// </summary>
         public string Run(params string[] commands)
@@ -84,5 +103,34 @@ namespace PWDO_TCI.Tests
             Console.SetError(m_OldError);
             Console.SetIn(m_OldIn);
         }
+    }
+
+    /// <summary>
+    /// Records what a node tells its sinks, 1.2 internal events included.
+    /// </summary>
+    internal class RecordingSink : clsPWBase, IPACTwareProjectNodeEvents, IPACTwareProjectNodeEvents3, IPACTwareProjectNodeIntEvents, IPACTwareProjectNodeIntEvents2
+    {
+        public List<string> Calls = new List<string>();
+
+        public void OnOnlineState(IPACTwareProjectNode node, PACTwareEnumNodeOnlineState state) { Calls.Add("OnOnlineState " + state); }
+        public void OnChangeState(IPACTwareProjectNode node, PACTwareEnumNodeChangeState state) { Calls.Add("OnChangeState " + state); }
+        public void OnCaption(IPACTwareProjectNode node, string caption) { Calls.Add("OnCaption " + caption); }
+        public void OnAddress(IPACTwareProjectNode node, string oldaddress, string newaddress) { Calls.Add("OnAddress " + oldaddress + ">" + newaddress); }
+        public void OnSetTagname(IPACTwareProjectNode node, string oldtagname, string newtagname, bool success) { Calls.Add("OnSetTagname " + oldtagname + ">" + newtagname); }
+        public void OnConnect(string systemtag) { Calls.Add("OnConnect " + systemtag); }
+        public void OnDisConnect(string systemtag) { Calls.Add("OnDisConnect " + systemtag); }
+        public void OnConnect(string systemtag, bool success) { Calls.Add("OnConnect " + systemtag + " " + success); }
+        public void OnDisConnect(string systemtag, bool success) { Calls.Add("OnDisConnect " + systemtag + " " + success); }
+    }
+
+    /// <summary>
+    /// A sink of the 1.1 internal events only.
+    /// </summary>
+    internal class OldSink : clsPWBase, IPACTwareProjectNodeIntEvents
+    {
+        public List<string> Calls = new List<string>();
+
+        public void OnConnect(string systemtag) { Calls.Add("OnConnect " + systemtag); }
+        public void OnDisConnect(string systemtag) { Calls.Add("OnDisConnect " + systemtag); }
     }
 }
