@@ -36,9 +36,10 @@ namespace Frame
             {
                 string[] words = line.Trim().Split(new char[] { ' ' }, 2);
                 Control control = (words.Length == 2) ? FindControl(this, words[1]) : null;
-                if (words[0] == "pick" && FindControl(this, "") is ListView)
+                ListView list = FindControl(this, "") as ListView;
+                if (words[0] == "pick" && list != null)
                 {
-                    ((ListView)FindControl(this, "")).Items[int.Parse(words[1]) - 1].Selected = true;
+                    list.Items[int.Parse(words[1]) - 1].Selected = true;
                 }
                 else if (words[0] == "press" && control is Button)
                 {
