@@ -32,6 +32,7 @@ namespace Frame
             Refresh();
             Console.WriteLine("window: " + Text);
             PrintControls(this);
+            Application.DoEvents();
             while (DialogResult == DialogResult.None && (line = Console.ReadLine()) != null)
             {
                 string[] words = line.Trim().Split(new char[] { ' ' }, 2);
@@ -49,6 +50,7 @@ namespace Frame
                 {
                     Console.WriteLine("window commands: pick N, press BUTTON");
                 }
+                Application.DoEvents();
             }
             if (DialogResult == DialogResult.None)
             {
