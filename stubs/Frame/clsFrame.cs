@@ -198,7 +198,7 @@ namespace Frame
         /// <summary>
         /// The project node that is not a device node of the frame's own.
         /// </summary>
-        private IPACTwareProjectNode TciNode()
+        public IPACTwareProjectNode TciNode()
         {
             foreach (object node in m_Kernel.Project.Nodes)
             {

@@ -30,7 +30,7 @@ namespace PWDO_TCI.Tests
                 Assert.Equal("MESSAGE PACTware: TCI project node is already added to project!\ncreate: False\nnot created\n", t.Run("add"));
                 Assert.Single(t.Frame.Kernel.Project.Nodes);
 
-                IPACTwareCatalogueNode catalogueNode = t.TciNode().CatalogueObject;
+                IPACTwareCatalogueNode catalogueNode = t.Frame.TciNode().CatalogueObject;
                 t.Run("delete", "dtm P1 3");
                 Assert.False(((IPACTwareDevice)t.Frame.Device).CreateNode(t.Node(1), null, catalogueNode));
                 Assert.Equal("1  P1 | busAddress 3\n1 node(s)\nnot created\n", t.Run("list"));
@@ -43,7 +43,7 @@ namespace PWDO_TCI.Tests
             using (TestFrame t = new TestFrame())
             {
                 t.Run("add");
-                IPACTwarePersistentData node = (IPACTwarePersistentData)t.TciNode();
+                IPACTwarePersistentData node = (IPACTwarePersistentData)t.Frame.TciNode();
                 Assert.Contains(node, t.Frame.Kernel.PersistentObjects);
 
                 Assert.Equal("delete: True\ndeleted: <TCI Communication>TCI Communication\n0 node(s)\n", t.Run("delete", "list"));
@@ -58,20 +58,20 @@ namespace PWDO_TCI.Tests
             {
                 string file = Path.GetTempFileName();
                 t.Run("add", "tag T1");
-                string id = ((IPACTwareDescriptor)t.TciNode()).id;
-                t.TciNode().SetPersistentData(t.Frame.Addin, "R2");
+                string id = ((IPACTwareDescriptor)t.Frame.TciNode()).id;
+                t.Frame.TciNode().SetPersistentData(t.Frame.Addin, "R2");
 
                 Assert.Equal("deleted: <T1>TCI Communication\nopen: True\ncreated: <T1>TCI Communication\n", t.Run("save " + file, "open " + file));
-                Assert.Equal(id, ((IPACTwareDescriptor)t.TciNode()).id);
-                Assert.Equal("R2", t.TciNode().GetPersistentData(t.Frame.Addin));
+                Assert.Equal(id, ((IPACTwareDescriptor)t.Frame.TciNode()).id);
+                Assert.Equal("R2", t.Frame.TciNode().GetPersistentData(t.Frame.Addin));
 
-                string data = ((IPACTwarePersistentData)t.TciNode()).GetData();
+                string data = ((IPACTwarePersistentData)t.Frame.TciNode()).GetData();
                 t.Run("delete");
                 Assert.Equal(id, ((IPACTwareDeviceInt)t.Frame.Device).CreateNodeFromClipboardBlob(null, data));
                 Assert.Contains("created: <T1>TCI Communication\n", t.Run("list"));
-                Assert.Equal("R2", t.TciNode().GetPersistentData(t.Frame.Addin));
+                Assert.Equal("R2", t.Frame.TciNode().GetPersistentData(t.Frame.Addin));
 
-                IPACTwareCatalogueNode catalogueNode = t.TciNode().CatalogueObject;
+                IPACTwareCatalogueNode catalogueNode = t.Frame.TciNode().CatalogueObject;
                 catalogueNode.SetPersistentData(t.Frame.Addin, "catalogue data");
                 IPACTwareCatalogueNode copy = ((IPACTwareDeviceInt)t.Frame.Device).CreateCatalogueNodeFromBlob(((IPACTwarePersistentData)catalogueNode).GetData());
                 Assert.Equal("catalogue data", copy.GetPersistentData(t.Frame.Addin));

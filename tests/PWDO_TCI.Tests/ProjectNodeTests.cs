@@ -11,7 +11,7 @@ namespace PWDO_TCI.Tests
             using (TestFrame t = new TestFrame())
             {
                 t.Run("reload /TCI=" + TestFrame.TpfFile(TestFrame.TPF), "add");
-                IPACTwareProjectNode node = t.TciNode();
+                IPACTwareProjectNode node = t.Frame.TciNode();
                 ((IPACTwarePersistentData)node).GetData();
                 RecordingSink sink = new RecordingSink();
                 node.AddEventSink(sink);
@@ -34,7 +34,7 @@ namespace PWDO_TCI.Tests
             using (TestFrame t = new TestFrame())
             {
                 t.Run("add");
-                IPACTwareProjectNode node = t.TciNode();
+                IPACTwareProjectNode node = t.Frame.TciNode();
                 string tag = ((IPACTwareDescriptor)node).id;
                 RecordingSink sink = new RecordingSink();
                 OldSink oldSink = new OldSink();
@@ -62,7 +62,7 @@ namespace PWDO_TCI.Tests
             using (TestFrame t = new TestFrame())
             {
                 t.Run("add");
-                IPACTwareProjectNode node = t.TciNode();
+                IPACTwareProjectNode node = t.Frame.TciNode();
                 int changes = t.Frame.Kernel.Project.Changes;
 
                 node.SetPersistentData(t.Frame.Addin, "R1");

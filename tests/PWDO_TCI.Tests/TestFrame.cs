@@ -57,14 +57,6 @@ namespace PWDO_TCI.Tests
         }
 
         /// <summary>
-        /// The project node that the device object created.
-        /// </summary>
-        public IPACTwareProjectNode TciNode()
-        {
-            return (IPACTwareProjectNode)m_Frame.Kernel.Project.Nodes.Find(node => node is clsTCIProjectNode);
-        }
-
-        /// <summary>
         /// Runs the commands and returns what they printed.
         /// </summary>
         public string Run(params string[] commands)
