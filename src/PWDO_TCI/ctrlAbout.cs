@@ -362,7 +362,10 @@ namespace PWDO_TCI
                     {
                         m_Source.MainLanguage.SetLanguageLcid(value, false);
                     }
-                    m_Language.Update();
+                    if (m_Language != null)
+                    {
+                        m_Language.Update();
+                    }
 
                     modDebug.TraceOut();
                 }

@@ -150,6 +150,13 @@ namespace PWDO_TCI.Tests
                 Assert.Contains("txtPath: " + typeof(clsAddin).Assembly.Location + "\n", output);
                 Assert.Contains("txtVersion: " + typeof(clsAddin).Assembly.GetName().Version + "\n", output);
                 Assert.Contains("lblTitle: TCI Support Addin\n", output);
+
+                // A host may set the language before Initialise.
+                using (ctrlAbout early = new ctrlAbout())
+                {
+                    ((IPACTwareControl)early).Language = 1031;
+                }
+                Assert.DoesNotContain("ERROR", t.Output);
             }
         }
 

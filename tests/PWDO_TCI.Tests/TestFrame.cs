@@ -57,6 +57,14 @@ namespace PWDO_TCI.Tests
         }
 
         /// <summary>
+        /// What was printed since the last Run began.
+        /// </summary>
+        public string Output
+        {
+            get { return m_Out.ToString(); }
+        }
+
+        /// <summary>
         /// Runs the commands and returns what they printed.
         /// </summary>
         public string Run(params string[] commands)
