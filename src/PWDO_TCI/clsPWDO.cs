@@ -414,7 +414,7 @@ namespace PWDO_TCI
                     {
                         // CreateSubKey both ensures the key exists and tests write access to HKLM;
                         // if it throws, the rest is skipped.
-                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices");
+                        Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices").Close();
                         flag = true;
                     }
                     catch (System.Exception exception)
@@ -425,7 +425,7 @@ namespace PWDO_TCI
                     {
                         if (flag)
                         {
-                            RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices");
+                            using (RegistryKey key = Registry.LocalMachine.OpenSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices"))
                             if (key != null)
                             {
                                 string[] subKeyNames = key.GetSubKeyNames();
@@ -481,7 +481,7 @@ namespace PWDO_TCI
                                                 str2 = str2.Trim();
                                                 if (str2 != "")
                                                 {
-                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + str2 + @"\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}");
+                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + str2 + @"\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}").Close();
                                                     // Only the first identity number found in a
                                                     // description is registered per catalogue node.
                                                     break;
