@@ -354,34 +354,40 @@ namespace PWDO_TCI
                     // The node's object may not expose IDtmParameter. In that case the bus address
                     // step is skipped but the assignment still happens.
                     Jigfdt.Fdt100.IDtmParameter Param = structProjectNode.GetObjectPointer() as Jigfdt.Fdt100.IDtmParameter;
-                    if(Param != null)
+                    try
                     {
-                        string sFDTParam = Param.GetParameters("FDT");
-                        clsXml xmlFDT = new clsXml();
-                        System.Xml.XmlElement structElement = null;
-                        clsTPFDescription structTPFConfig = null;
-                        clsTPFDevice structDevice = null;
-                        structTPFConfig = m_Source.TPFDescription;
-                        structDevice = structTPFConfig.GetDeviceByReference(sRefDev);
-                        // Save current configuration
-                        if (structDevice != null)
+                        if(Param != null)
                         {
-                            xmlFDT.XmlStream = sFDTParam;
-                            // Only an existing busAddress attribute is overwritten. If the element
-                            // or the attribute is missing, the FDT parameters are left untouched
-                            // and SetParameters is not called.
-                            structElement = xmlFDT.SelectSingleNode("//x:FDT/x:DtmDevice/x:BusInformation/x:MasterSlaveBus") as System.Xml.XmlElement;			// Found element in XML data
-                            if (structElement != null && structElement.HasAttribute("busAddress"))	// Element and attribute exist?
+                            string sFDTParam = Param.GetParameters("FDT");
+                            clsXml xmlFDT = new clsXml();
+                            System.Xml.XmlElement structElement = null;
+                            clsTPFDescription structTPFConfig = null;
+                            clsTPFDevice structDevice = null;
+                            structTPFConfig = m_Source.TPFDescription;
+                            structDevice = structTPFConfig.GetDeviceByReference(sRefDev);
+                            // Save current configuration
+                            if (structDevice != null)
                             {
-                                structElement.Attributes["busAddress"].Value = structDevice.BusAddress;
-                                Param.SetParameters("FDT", xmlFDT.DocumentElement.OuterXml);
+                                xmlFDT.XmlStream = sFDTParam;
+                                // Only an existing busAddress attribute is overwritten. If the element
+                                // or the attribute is missing, the FDT parameters are left untouched
+                                // and SetParameters is not called.
+                                structElement = xmlFDT.SelectSingleNode("//x:FDT/x:DtmDevice/x:BusInformation/x:MasterSlaveBus") as System.Xml.XmlElement;			// Found element in XML data
+                                if (structElement != null && structElement.HasAttribute("busAddress"))	// Element and attribute exist?
+                                {
+                                    structElement.Attributes["busAddress"].Value = structDevice.BusAddress;
+                                    Param.SetParameters("FDT", xmlFDT.DocumentElement.OuterXml);
+                                }
                             }
                         }
+                        // Set the selected TCI device to selected PCU
+                        structProjectNode.SetPersistentData(m_Source, sRefDev);
                     }
-                    // Set the selected TCI device to selected PCU
-                    structProjectNode.SetPersistentData(m_Source, sRefDev);
-                    // Pairs with GetObjectPointer above.
-                    structProjectNode.ReleaseObjectPointer();
+                    finally
+                    {
+                        // Pairs with GetObjectPointer above, also when a step in between throws.
+                        structProjectNode.ReleaseObjectPointer();
+                    }
                 }
                 modDebug.TraceOut();
             }
