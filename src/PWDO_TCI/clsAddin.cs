@@ -55,13 +55,13 @@ namespace PWDO_TCI {
                 if (!this.IsDisposed) {
                     if (file == string.Empty) {
                         if (m_TpfDesc != null) {
-                            modMessage.ShowMessage(m_MainLanguage, m_PWPOUiKernel, 101, PWID.PACTwareEnumMessageTypes.Information, string.Empty);
+                            modMessage.ShowMessage(m_MainLanguage, m_PWPOUiKernel, modMessage.MSG_NO_TPF_FILE_PASSED, PWID.PACTwareEnumMessageTypes.Information, string.Empty);
                             m_TpfDesc.Dispose();
                             m_TpfDesc = null;
                         }
                     }
                     else if (!File.Exists(file)) {
-                        modMessage.ShowMessage(m_MainLanguage, m_PWPOUiKernel, 102, PWID.PACTwareEnumMessageTypes.Information, file);
+                        modMessage.ShowMessage(m_MainLanguage, m_PWPOUiKernel, modMessage.MSG_NO_TPF_FILE_NOT_EXIST, PWID.PACTwareEnumMessageTypes.Information, file);
                         file = string.Empty;
                     }
                     // This is also reached when the file did not exist, because file was reset to

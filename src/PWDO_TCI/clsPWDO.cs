@@ -268,7 +268,7 @@ namespace PWDO_TCI
                 if (flag)
                 {
                     // Only one TCI project node may exist: finding any clsTCIProjectNode in the
-                    // project shows error message 0x67 and aborts.
+                    // project shows error message 103 and aborts.
                     IPACTwareProjectNodeCollection collection = this.m_PWBO.Project().Collection;
                     int index = 1;
                     while (true)
@@ -279,7 +279,7 @@ namespace PWDO_TCI
                         }
                         if (collection.Item(index) is clsTCIProjectNode)
                         {
-                            modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, 0x67, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, "");
+                            modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, modMessage.MSG_ONLY_ONE_TCI_OBJECT, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, "");
                             flag = false;
                             break;
                         }
@@ -400,7 +400,7 @@ namespace PWDO_TCI
         /// <summary>
         /// After a catalogue scan, rewrites the registry list of device identity numbers this
         /// interface handles. Does nothing unless the add-in is loaded. Registry errors are shown
-        /// as message 0x69 and the scan result is not affected.
+        /// as message 105 and the scan result is not affected.
         /// </summary>
         void IPACTwareActionEvents.OnScanDeviceCatalgue(bool success)
         {
@@ -419,7 +419,7 @@ namespace PWDO_TCI
                     }
                     catch (System.Exception exception)
                     {
-                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, 0x69, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception.Message);
+                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, modMessage.MSG_TCI_REGISTRY_UPDATE_FAILURE, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception.Message);
                     }
                     try
                     {
@@ -495,7 +495,7 @@ namespace PWDO_TCI
                     }
                     catch (System.Exception exception2)
                     {
-                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, 0x69, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception2.Message);
+                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, modMessage.MSG_TCI_REGISTRY_UPDATE_FAILURE, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception2.Message);
                     }
                 }
                 modDebug.TraceOut();

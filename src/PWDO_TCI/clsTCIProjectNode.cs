@@ -1053,7 +1053,7 @@ namespace PWDO_TCI
 				{
                     if (m_CommObjectProgId == "")
                     {
-                        ShowLogError(104);
+                        ShowLogError(modMessage.MSG_NO_TCI_COMMUNICATION_AVAILABLE);
                     }
                     else
                     {
@@ -1067,12 +1067,12 @@ namespace PWDO_TCI
                             server = System.Type.GetTypeFromProgID( m_CommObjectProgId );
                             if(server == null)
                             {
-                                ShowLogError(106, m_CommObjectProgId + "|Type not found");
+                                ShowLogError(modMessage.MSG_NO_TCI_COMMUNICATION_INIT_ERROR, m_CommObjectProgId + "|Type not found");
                             }
                         }
                         catch (System.Exception exp)
                         {
-                            ShowLogError(106, m_CommObjectProgId + "|" + exp.Message);
+                            ShowLogError(modMessage.MSG_NO_TCI_COMMUNICATION_INIT_ERROR, m_CommObjectProgId + "|" + exp.Message);
                         }
 
                         if (server != null)
@@ -1087,7 +1087,7 @@ namespace PWDO_TCI
                             }
                             catch (System.Exception exp)
                             {
-                                ShowLogError(106, m_CommObjectProgId + "|" + exp.Message);
+                                ShowLogError(modMessage.MSG_NO_TCI_COMMUNICATION_INIT_ERROR, m_CommObjectProgId + "|" + exp.Message);
                             }
 
                         }
