@@ -15,14 +15,14 @@ namespace PWDO_TCI {
         /// against these exactly, so they must stay in step with the ids given to the menu items in
         /// GetMenu.
         /// </summary>
-        private const string TCISelectDevice = "#######SELECT_TCI_DEVICE########";
-        private const string TCIShowDeviceInfo = "#######SHOW_TCI_DEVICE_INFO########";
+        private const string TCISelectDevice = clsConsts.CUI_SELECT_TCI_DEVICE;
+        private const string TCIShowDeviceInfo = clsConsts.CUI_SHOW_TCI_DEVICE_INFO;
         /// <summary>
         /// Window ids passed to ShowModalWindow. GetUserInterfaceProgId maps the part before the
         /// first "|" back to a control, so both places must use the same strings.
         /// </summary>
-        private const string CtrlSelectDevice = "{0E912FBA-DA4D-4641-A762-8A8AFDC0B426}";
-        private const string CtrlDeviceInfo = "{0A065644-9EAE-44F0-9C86-A1AB20EA3253}";
+        private const string CtrlSelectDevice = clsConsts.CCLASSID_CTRL_SELECTDEVICE;
+        private const string CtrlDeviceInfo = clsConsts.CCLASSID_CTRL_DEVICEINFO;
 
         private PWUtil4.clsPACTware m_PACTware;
         private PWID.IPACTwareGUIThreadInvoker m_PWGuiThreadInvoker;
@@ -251,7 +251,7 @@ namespace PWDO_TCI {
         }
 
         public override string IPACTwareDescriptor_id {
-            get { return "{41A8E35D-F73D-4A69-B8E7-BC335E60FD0D}"; }
+            get { return clsConsts.CCLASSID_ADDIN; }
         }
 
         public override PWID.PACTwareEnumObjectTyp IPACTwareDescriptor_typ {

@@ -47,11 +47,11 @@ namespace PWDO_TCI {
         foreach (string n in reg.GetSubKeyNames()) {
           // Each device subkey is checked for a child key with this fixed GUID name, and only that
           // child is deleted.
-          sreg = reg.OpenSubKey((n + "\\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}"));
+          sreg = reg.OpenSubKey((n + "\\" + clsConsts.CTCI_APP_ID));
           if ((sreg != null)) {
             // Only the existence test matters; the opened key is dropped before the delete.
             sreg = null;
-            reg.DeleteSubKey((n + "\\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}"));
+            reg.DeleteSubKey((n + "\\" + clsConsts.CTCI_APP_ID));
           }
         }
       }
@@ -73,7 +73,7 @@ namespace PWDO_TCI {
           for (i = 1; (i <= pcol.Count); i++) {
             // Protocol ids are compared upper-cased against the same id this plug-in lists as its
             // supported protocol.
-            if ((pcol.Item(i).Id.ToUpper() == "{036D1499-387B-11D4-86E1-00E0987270B9}")) {
+            if ((pcol.Item(i).Id.ToUpper() == clsConsts.CPROFIBUSDPV1_ID)) {
               flag = true;
               break;
             }

@@ -436,7 +436,7 @@ namespace PWDO_TCI
                                     // earlier scans do not linger. Device keys themselves stay.
                                     for (int index = 0; index < subKeyNames.Length; index++)
                                     {
-                                        Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + subKeyNames[index] + @"\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}", false);
+                                        Registry.LocalMachine.DeleteSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + subKeyNames[index] + @"\" + clsConsts.CTCI_APP_ID, false);
                                     }
                                 }
                             }
@@ -451,7 +451,7 @@ namespace PWDO_TCI
                                 for (int num3 = 1; num3 <= requiredProtocols.Count; num3++)
                                 {
                                     IPACTwareProtocol protocol = requiredProtocols.Item(num3);
-                                    if (protocol.Id == "{036D1499-387B-11D4-86E1-00E0987270B9}")
+                                    if (protocol.Id == clsConsts.CPROFIBUSDPV1_ID)
                                     {
                                         flag = true;
                                         break;
@@ -481,7 +481,7 @@ namespace PWDO_TCI
                                                 str2 = str2.Trim();
                                                 if (str2 != "")
                                                 {
-                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + str2 + @"\{4F4E43A1-4705-4C9B-9BB6-6DCED66EBAF0}").Close();
+                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + str2 + @"\" + clsConsts.CTCI_APP_ID).Close();
                                                     // Only the first identity number found in a
                                                     // description is registered per catalogue node.
                                                     break;
@@ -790,7 +790,7 @@ namespace PWDO_TCI
         {
             get
             {
-                return "PWDO_TCI";
+                return clsConsts.CCOMPONENT_NAME;
             }
         }
         public override string IPACTwareDescriptor_id
@@ -799,7 +799,7 @@ namespace PWDO_TCI
             {
                 // Fixed identity of this device object; it must stay the same for projects that
                 // refer to it.
-                return "{767A7544-0312-4EAA-A1DE-6A46FA9D5977}";
+                return clsConsts.CCOMPONENT_CLASSID;
             }
         }
         public override PWID.PACTwareEnumObjectTyp IPACTwareDescriptor_typ

@@ -40,7 +40,7 @@ namespace PWDO_TCI {
       m_SupportedProtocollCol = new clsProtocolCollection();
       // The only supported protocol; its id is the one the catalogue observer looks for in
       // RequiredProtocols.
-      m_SupportedProtocollCol.Add(new clsProtocol("{036D1499-387B-11D4-86E1-00E0987270B9}", "Profibus_DPV1"));
+      m_SupportedProtocollCol.Add(new clsProtocol(clsConsts.CPROFIBUSDPV1_ID, clsConsts.CPROFIBUSDPV1_DESC));
       m_RequiredProtocollCol = new clsProtocolCollection();
       // The icon is loaded from an embedded resource named relative to this type's namespace.
       m_Icon = new Icon(GetType(), "COMMUNICATION.ICO");
@@ -170,13 +170,13 @@ namespace PWDO_TCI {
     
     string IPACTwareCatalogueNode.Vendor {
       get {
-        return "PACTware Consortium e.V.";
+        return clsConsts.CTCI_VENDOR;
       }
     }
     
     string IPACTwareCatalogueNode.Description {
       get {
-        return "TCI communication interface";
+        return clsConsts.CTCI_CATALOGUE_DESC;
       }
     }
     
@@ -232,7 +232,7 @@ namespace PWDO_TCI {
     
     string IPACTwareCatalogueNode.Name {
       get {
-        return "TCI Communication";
+        return clsConsts.CTCI_DEVICE_NAME;
       }
     }
     
@@ -276,7 +276,7 @@ namespace PWDO_TCI {
     
     string IPACTwareCatalogueNode.Group {
       get {
-        return "TCI";
+        return clsConsts.CTCI_GROUP;
       }
     }
     
@@ -318,7 +318,7 @@ namespace PWDO_TCI {
           PWDataWriter wr = null;
           np = new MemoryStream();
           wr = new PWDataWriter(np, "TCINode", "1");
-          wr.AddData("Version", "1");
+          wr.AddData(clsConsts.CCAT_VERSION, "1");
           // Entries are written as numbered pairs DataId1/Data1, DataId2/Data2 and so on, starting
           // at 1; SetData reads them back until the first empty id.
           for (int i = 1; (i <= m_PersistentCol.Count); i++) {
@@ -326,8 +326,8 @@ namespace PWDO_TCI {
             if ((it != null)) {
               // An entry is skipped when its item is not a clsDataItem, while the pair numbers
               // still follow i, so the pairs after it cannot be read back.
-              wr.AddData(("DataId" + i.ToString()), it.Tag as string);
-              wr.AddData(("Data" + i.ToString()), it.Text);
+              wr.AddData((clsConsts.CCAT_DATAID + i.ToString()), it.Tag as string);
+              wr.AddData((clsConsts.CCAT_DATA + i.ToString()), it.Text);
             }
           }
           wr.Close();
@@ -361,9 +361,9 @@ namespace PWDO_TCI {
         // An empty DataId ends the loop, so an entry whose id is empty, and every entry after it,
         // is lost.
         do {
-          rd.GetValue(("DataId" + i.ToString()), out str, "");
+          rd.GetValue((clsConsts.CCAT_DATAID + i.ToString()), out str, "");
           if ((str != "")) {
-            rd.GetValue(("Data" + i.ToString()), out datastr, "");
+            rd.GetValue((clsConsts.CCAT_DATA + i.ToString()), out datastr, "");
             m_PersistentCol.Add(new clsDataItem(datastr, 0, str), str, null, null);
             i++;
           }

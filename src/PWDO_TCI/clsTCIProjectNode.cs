@@ -56,7 +56,7 @@ namespace PWDO_TCI
 			m_ChildrenCol = new clsProjectNodeCollection();
 			m_SupportedProtocollCol = new PWUtil4.clsProtocolCollection();
 			// The node advertises Profibus DPV1 as its only supported protocol.
-			m_SupportedProtocollCol.Add(new clsProtocol("{036D1499-387B-11D4-86E1-00E0987270B9}", "Profibus_DPV1"));
+			m_SupportedProtocollCol.Add(new clsProtocol(clsConsts.CPROFIBUSDPV1_ID, clsConsts.CPROFIBUSDPV1_DESC));
 			m_RequiredProtocollCol = new PWUtil4.clsProtocolCollection();
 			m_Icon = new Icon(GetType(), "COMMUNICATION.ICO");
 			m_Tagname = cataloguenode.Name;
@@ -310,7 +310,7 @@ namespace PWDO_TCI
             }
 
             // DTM Name
-            str += "TCI Communication";
+            str += clsConsts.CTCI_DEVICE_NAME;
 
             if (str != this.m_Caption)
             {
@@ -1275,7 +1275,7 @@ namespace PWDO_TCI
 					memstrm = new System.IO.MemoryStream();
 					writer = new PWUtil4.Resources.PWDataWriter(memstrm, "TCINode", "1");
 
-					writer.AddData("Version","1");
+					writer.AddData(clsConsts.CPROJ_VERSION,"1");
 
 					lock(m_PersistentCol.SyncRoot)
 					{
@@ -1288,14 +1288,14 @@ namespace PWDO_TCI
 								// dense from 1, which SetData relies on when it stops at the first
 								// missing index. Items that are not clsDataItem are skipped but
 								// still use up their number, which leaves a gap.
-								writer.AddData("DataId" + i.ToString(), itm.Tag as string);
-								writer.AddData("Data" + i.ToString(), itm.Text);
+								writer.AddData(clsConsts.CPROJ_DATAID + i.ToString(), itm.Tag as string);
+								writer.AddData(clsConsts.CPROJ_DATA + i.ToString(), itm.Text);
 							}
 						}
 					}
 
-					writer.AddData("Tagname", m_Tagname);
-					writer.AddData("SystemTag", m_SystemTag);
+					writer.AddData(clsConsts.CPROJ_TAGNAME, m_Tagname);
+					writer.AddData(clsConsts.CPROJ_SYSTEMTAG, m_SystemTag);
 
 					// The writer is closed before ToArray so all written data is flushed into the
 					// memory stream. ToArray still works after the MemoryStream is closed.
@@ -1347,10 +1347,10 @@ namespace PWDO_TCI
 					// writes keys in the same form, numbered from 1.
 					do
 					{
-						reader.GetValue("DataId" + i.ToString(), out str, "");
+						reader.GetValue(clsConsts.CPROJ_DATAID + i.ToString(), out str, "");
 						if(str != "")
 						{
-							reader.GetValue("Data" + i.ToString(), out sText, "");
+							reader.GetValue(clsConsts.CPROJ_DATA + i.ToString(), out sText, "");
 							m_PersistentCol.Add(new PWUtil4.clsDataItem(sText, 0, str), str, null, null);
 							++i;
 						}
@@ -1358,8 +1358,8 @@ namespace PWDO_TCI
 					while(str != "");
 				}
 
-				reader.GetValue("Tagname", out this.m_Tagname, "");
-				reader.GetValue("SystemTag", out this.m_SystemTag, "");
+				reader.GetValue(clsConsts.CPROJ_TAGNAME, out this.m_Tagname, "");
+				reader.GetValue(clsConsts.CPROJ_SYSTEMTAG, out this.m_SystemTag, "");
 
 				reader.Close();
 				memstrm.Close();
