@@ -168,21 +168,21 @@ namespace PWDO_TCI
                         }
                         index++;
                     }
-                    int num2 = 1;
+                    int index2 = 1;
                     while (true)
                     {
-                        if (num2 > collection2.Count)
+                        if (index2 > collection2.Count)
                         {
                             break;
                         }
-                        events2 = collection2.Item(num2, null) as IPACTwareDeviceEvents2;
+                        events2 = collection2.Item(index2, null) as IPACTwareDeviceEvents2;
                         if (events2 != null)
                         {
                             // The first argument is always null here; no parent is passed on to
                             // listeners.
                             events2.OnCreateNode(null, node, success);
                         }
-                        num2++;
+                        index2++;
                     }
                 }
                 modDebug.TraceOut();
@@ -222,19 +222,19 @@ namespace PWDO_TCI
                         }
                         index++;
                     }
-                    int num2 = 1;
+                    int index2 = 1;
                     while (true)
                     {
-                        if (num2 > collection2.Count)
+                        if (index2 > collection2.Count)
                         {
                             break;
                         }
-                        events2 = collection2.Item(num2, null) as IPACTwareDeviceEvents2;
+                        events2 = collection2.Item(index2, null) as IPACTwareDeviceEvents2;
                         if (events2 != null)
                         {
                             events2.OnDeleteNode(node, success);
                         }
-                        num2++;
+                        index2++;
                     }
                 }
                 modDebug.TraceOut();
@@ -443,14 +443,14 @@ namespace PWDO_TCI
                             IPACTwareCatalogueNodeCollection collection = this.m_PWBO.Catalogue();
                             // Only catalogue nodes that require the given protocol id are
                             // considered; the inner loop stops at the first match.
-                            for (int num2 = 1; num2 <= collection.Count; num2++)
+                            for (int nodeIndex = 1; nodeIndex <= collection.Count; nodeIndex++)
                             {
-                                IPACTwareCatalogueNode node = collection.Item(num2);
+                                IPACTwareCatalogueNode node = collection.Item(nodeIndex);
                                 flag = false;
                                 IPACTwareProtocolCollection requiredProtocols = node.RequiredProtocols;
-                                for (int num3 = 1; num3 <= requiredProtocols.Count; num3++)
+                                for (int protocolIndex = 1; protocolIndex <= requiredProtocols.Count; protocolIndex++)
                                 {
-                                    IPACTwareProtocol protocol = requiredProtocols.Item(num3);
+                                    IPACTwareProtocol protocol = requiredProtocols.Item(protocolIndex);
                                     if (protocol.Id == clsConsts.CPROFIBUSDPV1_ID)
                                     {
                                         flag = true;
@@ -459,29 +459,28 @@ namespace PWDO_TCI
                                 }
                                 if (flag)
                                 {
-                                    string str3 = node.Description;
-                                    string str = "";
-                                    string str2 = "";
-                                    str3 = node.Description;
+                                    string description = node.Description;
+                                    string token = "";
+                                    string line = "";
                                     // The description is split into lines. For each line the text
                                     // before ';' is searched for "Ident_Number", then the text
                                     // after '=' is trimmed and used as the key name. Example: a
                                     // line "Ident_Number = 0x1234; x" gives key "0x1234".
-                                    str3 = str3.Replace("\r\n", "\n");
-                                    while (str3 != "")
+                                    description = description.Replace("\r\n", "\n");
+                                    while (description != "")
                                     {
-                                        str2 = clsStringUtil.NextString(ref str3, "\n", ref str, true);
-                                        str2 = clsStringUtil.NextString(ref str2, ";", ref str, true);
-                                        if (str2 != "")
+                                        line = clsStringUtil.NextString(ref description, "\n", ref token, true);
+                                        line = clsStringUtil.NextString(ref line, ";", ref token, true);
+                                        if (line != "")
                                         {
-                                            clsStringUtil.NextString(ref str2, "Ident_Number", ref str, true);
-                                            if (str2 != "")
+                                            clsStringUtil.NextString(ref line, "Ident_Number", ref token, true);
+                                            if (line != "")
                                             {
-                                                clsStringUtil.NextString(ref str2, "=", ref str, true);
-                                                str2 = str2.Trim();
-                                                if (str2 != "")
+                                                clsStringUtil.NextString(ref line, "=", ref token, true);
+                                                line = line.Trim();
+                                                if (line != "")
                                                 {
-                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + str2 + @"\" + clsConsts.CTCI_APP_ID).Close();
+                                                    Registry.LocalMachine.CreateSubKey(@"SOFTWARE\PROFIBUS International\TCI\DP-Devices\" + line + @"\" + clsConsts.CTCI_APP_ID).Close();
                                                     // Only the first identity number found in a
                                                     // description is registered per catalogue node.
                                                     break;
@@ -493,16 +492,16 @@ namespace PWDO_TCI
                             }
                         }
                     }
-                    catch (System.Exception exception2)
+                    catch (System.Exception exception)
                     {
-                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, modMessage.MSG_TCI_REGISTRY_UPDATE_FAILURE, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception2.Message);
+                        modMessage.ShowMessage(this.m_MainLanguage, this.m_PWPOUiKernel, modMessage.MSG_TCI_REGISTRY_UPDATE_FAILURE, PWID.PACTwareEnumMessageTypes.PW_MESSAGE_ERROR, exception.Message);
                     }
                 }
                 modDebug.TraceOut();
             }
-            catch (System.Exception exception3)
+            catch (System.Exception exception)
             {
-                modDebug.ShowExeption(exception3);
+                modDebug.ShowExeption(exception);
             }
         }
 
@@ -702,10 +701,10 @@ namespace PWDO_TCI
             try
             {
                 modDebug.TraceIn();
-                clsTCICatalogueNode node2 = null;
-                node2 = new clsTCICatalogueNode(this);
-                ((IPACTwarePersistentData) node2).SetData(data);
-                node = node2;
+                clsTCICatalogueNode catalogueNode = null;
+                catalogueNode = new clsTCICatalogueNode(this);
+                ((IPACTwarePersistentData) catalogueNode).SetData(data);
+                node = catalogueNode;
                 modDebug.TraceOut();
             }
             catch (System.Exception exception)
@@ -726,8 +725,8 @@ namespace PWDO_TCI
 
         bool IPACTwareDeviceInt.CreateNodeFromBlob(IPACTwareDescriptor parentnode, string data)
         {
-            string str = "";
-            return this.CreateNode(parentnode as IPACTwareProjectNode, null, null, data, ref str);
+            string id = "";
+            return this.CreateNode(parentnode as IPACTwareProjectNode, null, null, data, ref id);
         }
 
         string IPACTwareDeviceInt2.CreateNodeFromClipboardBlob(IPACTwareDescriptor parentnode, string data, bool rootnode)
@@ -755,21 +754,21 @@ namespace PWDO_TCI
             bool flag = false;
             try
             {
-                clsTCIProjectNode node2 = node as clsTCIProjectNode;
+                clsTCIProjectNode tciNode = node as clsTCIProjectNode;
                 modDebug.TraceIn();
                 flag = !base.IsDisposed;
                 if (flag)
                 {
-                    flag = node2 != null;
+                    flag = tciNode != null;
                 }
                 if (flag)
                 {
                     // flag is reset first so that an exception in Dispose leaves the result false.
                     flag = false;
-                    node2.Dispose();
+                    tciNode.Dispose();
                     flag = true;
                 }
-                object[] args = new object[] { node2, flag };
+                object[] args = new object[] { tciNode, flag };
                 ((IPACTwareGUIThreadInvoker) this.m_PWPOUiKernel).BeginInvoke(new DelegateOnDeleteNode(this.DoOnDeleteNode), args);
                 modDebug.TraceOut();
             }
@@ -782,8 +781,8 @@ namespace PWDO_TCI
 
         bool IPACTwareDevice.CreateNode(IPACTwareProjectNode parent, IPACTwareProjectNode clipboard, IPACTwareCatalogueNode cataloguenode)
         {
-            string str = "";
-            return this.CreateNode(parent, clipboard, cataloguenode, "", ref str);
+            string id = "";
+            return this.CreateNode(parent, clipboard, cataloguenode, "", ref id);
         }
 
         public override string IPACTwareInfomation_Name

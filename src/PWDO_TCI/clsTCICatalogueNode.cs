@@ -77,11 +77,11 @@ namespace PWDO_TCI {
         // Iterating over a clone lets a sink add or remove sinks during the callback without
         // changing the loop.
         clsCollection cloneCol = ((clsCollection)(m_CallbackCol.Clone()));
-        IPACTwareCatalogueNodeEvents p = null;
+        IPACTwareCatalogueNodeEvents sink = null;
         for (int i = 1; (i <= cloneCol.Count); i++) {
-          p = (cloneCol.Item(i, null) as IPACTwareCatalogueNodeEvents);
-          if ((p != null)) {
-            p.OnChange(this);
+          sink = (cloneCol.Item(i, null) as IPACTwareCatalogueNodeEvents);
+          if ((sink != null)) {
+            sink.OnChange(this);
           }
         }
       }
@@ -97,8 +97,7 @@ namespace PWDO_TCI {
       bool funcval = false;
       try {
         modDebug.TraceIn();
-        PACTwareEnumDeviceUseCase p1 = usecase;
-        switch (p1) {
+        switch (usecase) {
           case PACTwareEnumDeviceUseCase.User_Profibus:
           case PACTwareEnumDeviceUseCase.User_Profibus_Class_1:
             funcval = true;
@@ -149,9 +148,9 @@ namespace PWDO_TCI {
       try {
         modDebug.TraceIn();
         if ((!IsDisposed)) {
-          clsDataItem p = (m_PersistentCol.Item(Descriptor.id, null) as clsDataItem);
-          if ((p != null)) {
-            funcval = p.Text;
+          clsDataItem item = (m_PersistentCol.Item(Descriptor.id, null) as clsDataItem);
+          if ((item != null)) {
+            funcval = item.Text;
           }
         }
         modDebug.TraceOut();
@@ -192,11 +191,11 @@ namespace PWDO_TCI {
             m_Visible = value;
             if ((!IsDisposed)) {
               clsCollection cloneCol = ((clsCollection)(m_CallbackCol.Clone()));
-              IPACTwareCatalogueNodeEvents p = null;
+              IPACTwareCatalogueNodeEvents sink = null;
               for (int i = 1; (i <= cloneCol.Count); i++) {
-                p = (cloneCol.Item(i, null) as IPACTwareCatalogueNodeEvents);
-                if ((p != null)) {
-                  p.OnVisible(this, m_Visible);
+                sink = (cloneCol.Item(i, null) as IPACTwareCatalogueNodeEvents);
+                if ((sink != null)) {
+                  sink.OnVisible(this, m_Visible);
                 }
               }
               // Visibility counts as persistent state, so it also raises OnChange through the
@@ -314,10 +313,10 @@ namespace PWDO_TCI {
       try {
         modDebug.TraceIn();
         if ((!IsDisposed)) {
-          MemoryStream np = null;
+          MemoryStream stream = null;
           PWDataWriter wr = null;
-          np = new MemoryStream();
-          wr = new PWDataWriter(np, "TCINode", "1");
+          stream = new MemoryStream();
+          wr = new PWDataWriter(stream, "TCINode", "1");
           wr.AddData(clsConsts.CCAT_VERSION, "1");
           // Entries are written as numbered pairs DataId1/Data1, DataId2/Data2 and so on, starting
           // at 1; SetData reads them back until the first empty id.
@@ -331,12 +330,12 @@ namespace PWDO_TCI {
             }
           }
           wr.Close();
-          np.Close();
+          stream.Close();
           // Serializing counts as saved, so the change flag is cleared here.
           SetChangeFlag(false);
           // ToArray works on a closed MemoryStream, so the bytes are read after both writers are
           // closed.
-          funcval = System.Text.Encoding.UTF8.GetString(np.ToArray());
+          funcval = System.Text.Encoding.UTF8.GetString(stream.ToArray());
         }
         modDebug.TraceOut();
       }
@@ -349,10 +348,10 @@ namespace PWDO_TCI {
     void IPACTwarePersistentData.SetData(string data) {
       try {
         modDebug.TraceIn();
-        MemoryStream np = null;
+        MemoryStream stream = null;
         PWDataReader rd = null;
-        np = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(data));
-        rd = new PWDataReader(np, true);
+        stream = new MemoryStream(System.Text.Encoding.UTF8.GetBytes(data));
+        rd = new PWDataReader(stream, true);
         // Loading replaces all earlier entries instead of merging with them.
         m_PersistentCol = new clsCollection();
         string str = null;
@@ -369,7 +368,7 @@ namespace PWDO_TCI {
           }
         } while ((str != ""));
         rd.Close();
-        np.Close();
+        stream.Close();
         // Freshly loaded data is not counted as a change.
         SetChangeFlag(false);
         modDebug.TraceOut();

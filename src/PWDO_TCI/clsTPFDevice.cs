@@ -45,28 +45,28 @@ namespace PWDO_TCI {
     
     private bool LoadElement(clsXml xml, XmlElement element) {
       bool funcval = false;
-      string p1 = null;
-      XmlElement p = null;
-      string p3 = null;
+      string selected = null;
+      XmlElement parameter = null;
+      string parameterPath = null;
       m_DeviceReference = xml.GetInformationByElement(element, "DeviceReference", "");
       m_DeviceName = xml.GetInformationByElement(element, "Name", "");
-      p1 = xml.GetInformationByElement(element, "IsSelected", "");
+      selected = xml.GetInformationByElement(element, "IsSelected", "");
       // Selection counts as true only for the text TRUE in any letter case; a missing value gives
       // false.
-      m_DeviceSelected = (p1.ToUpper() == "TRUE");
+      m_DeviceSelected = (selected.ToUpper() == "TRUE");
       // The XPath matches by subsystem id and device reference, so both must be known before the
       // parameter lookups; a quote inside either value would break the query.
-      p3 = ((("//x:InvocationInterface/x:SubsystemList/x:SubsystemItem[@ID=\'" 
+      parameterPath = ((("//x:InvocationInterface/x:SubsystemList/x:SubsystemItem[@ID=\'" 
               + (m_SubsystemId + ("\']/x:DeviceList/x:DeviceItem[@DeviceReference=\'" 
               + (m_DeviceReference + "\']/x:ParameterList/x:ParameterItem"))))));
-      p = ((XmlElement)(element.SelectSingleNode((p3 + "[@Name=\'BusAddress\']"), xml.NamespaceManager)));
+      parameter = ((XmlElement)(element.SelectSingleNode((parameterPath + "[@Name=\'BusAddress\']"), xml.NamespaceManager)));
       // A missing BusAddress or UserComment parameter leaves the field as an empty string.
-      if ((p != null)) {
-        m_BusAddress = xml.GetInformationByElement(p, "Value", "");
+      if ((parameter != null)) {
+        m_BusAddress = xml.GetInformationByElement(parameter, "Value", "");
       }
-      p = ((XmlElement)(element.SelectSingleNode((p3 + "[@Name=\'UserComment\']"), xml.NamespaceManager)));
-      if ((p != null)) {
-        m_AdditionalInfo = xml.GetInformationByElement(p, "Value", "");
+      parameter = ((XmlElement)(element.SelectSingleNode((parameterPath + "[@Name=\'UserComment\']"), xml.NamespaceManager)));
+      if ((parameter != null)) {
+        m_AdditionalInfo = xml.GetInformationByElement(parameter, "Value", "");
       }
       // As written, loading always reports success, so CreateObject never returns null.
       funcval = true;

@@ -248,7 +248,7 @@ namespace PWDO_TCI
             bool rslt = false;
             try
             {
-                modDebug.TraceIn(); string s = "";
+                modDebug.TraceIn(); string windowId = "";
                 base.IPACTwareControl_Initialise(eventsink, srcobj, typ, typinfo);
                 m_PWEvent = eventsink;
                 // The event sink must also implement IPACTwareWindow; otherwise the cast throws,
@@ -263,9 +263,9 @@ namespace PWDO_TCI
                 m_DeviceReference = typinfo;
 
                 // Splits off the first "|"-separated field of typinfo; m_DeviceReference keeps the
-                // remainder, which OnLoad passes to GetDeviceByReference. The removed field lands
-                // in s and is not used.
-                PWUtil4.clsStringUtil.NextString(ref m_DeviceReference, "|", ref s, true);
+                // remainder, which OnLoad passes to GetDeviceByReference. The removed field, the
+                // window id, lands in windowId and is not used.
+                PWUtil4.clsStringUtil.NextString(ref m_DeviceReference, "|", ref windowId, true);
 
                 this.SetLanguage();
                 rslt = true;

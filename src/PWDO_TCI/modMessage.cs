@@ -20,14 +20,13 @@ namespace PWDO_TCI {
     
     internal const int MSG_NO_TCI_COMMUNICATION_INIT_ERROR = 106;
     
-    public static string GetMessage(clsLanguage mlanuguage, int id) {
+    public static string GetMessage(clsLanguage mlanguage, int id) {
       string funcval = "";
       // A translation in the Errors section with the id as its key takes priority; an empty result
       // falls back to the built-in text.
-      funcval = mlanuguage.GetString("Errors", id.ToString(), "");
+      funcval = mlanguage.GetString("Errors", id.ToString(), "");
       if ((funcval == "")) {
-        int p = id;
-        switch (p) {
+        switch (id) {
           case modMessage.MSG_NO_TCI_COMMUNICATION_AVAILABLE:
             funcval = "Connection is not possible. There is no TCI communication object available!";
             break;
