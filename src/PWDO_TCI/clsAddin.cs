@@ -375,8 +375,7 @@ namespace PWDO_TCI {
             set {
                 try {
                     PWCommon.modDebug.TraceIn();
-                    string sect = "";
-                    sect = "clsAddin";
+                    string sect = "clsAddin";
                     m_MainLanguage.SetLanguageLcid(value, false);
                     m_NameStr = m_MainLanguage.GetString(sect, sect, "TCI Support Addin");
                     m_MenuSelectTCIDeviceStr = m_MainLanguage.GetString(sect, "MenuSelectTCIDevice", "TCI select device");

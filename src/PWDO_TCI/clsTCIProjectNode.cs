@@ -45,8 +45,8 @@ namespace PWDO_TCI
         /// </summary>
         internal clsTCIProjectNode(IPACTwareCatalogueNode cataloguenode, IPACTwareDevice pwdo, string busaddress, string commobjectprogid, string persistentdata)
 		{
-			m_CatalogueNode = (IPACTwareCatalogueNode) cataloguenode;
-			m_PWDO = (IPACTwareDevice) pwdo;
+			m_CatalogueNode = cataloguenode;
+			m_PWDO = pwdo;
             m_PWDOInt = (clsPWDO)pwdo;
 			m_PersistentCol = new PWUtil4.clsCollection();
 			m_CallbackCol = new PWUtil4.clsCollection();
@@ -432,7 +432,7 @@ namespace PWDO_TCI
         {
             get
             {
-                return (IPACTwareProjectNodeCollection)this.m_ParentCol;
+                return this.m_ParentCol;
             }
         }
 
@@ -440,7 +440,7 @@ namespace PWDO_TCI
         {
             get
             {
-                return (IPACTwareProjectNodeCollection)this.m_ChildrenCol;
+                return this.m_ChildrenCol;
             }
         }
 
@@ -460,7 +460,7 @@ namespace PWDO_TCI
         {
             get
             {
-                return (IPACTwareCatalogueNode) this.m_CatalogueNode;
+                return this.m_CatalogueNode;
             }
         }
 
@@ -1478,11 +1478,10 @@ namespace PWDO_TCI
                                 if (connectxml.HasAttribute("busAddress"))
                                 {
                                     string ba = connectxml.Attributes["busAddress"].Value;
-                                    clsTPFDescription tpfDesc = m_TpfDesc;
-                                    PWCommon.modDebug.ShowData(PWCommon.PROT.TRACE, "TPFDESC COUNT = " + tpfDesc.DeviceList.Count);
-                                    for (int u = 0; u < tpfDesc.DeviceList.Count; u++)
+                                    PWCommon.modDebug.ShowData(PWCommon.PROT.TRACE, "TPFDESC COUNT = " + m_TpfDesc.DeviceList.Count);
+                                    for (int u = 0; u < m_TpfDesc.DeviceList.Count; u++)
                                     {
-                                        clsTPFDevice tpfdev = (clsTPFDevice)tpfDesc.DeviceList[u];
+                                        clsTPFDevice tpfdev = (clsTPFDevice)m_TpfDesc.DeviceList[u];
                                         PWCommon.modDebug.ShowData(PWCommon.PROT.TRACE, "COMPARE " + tpfdev.BusAddress + " == " + ba);
                                         // The match is an exact, case-sensitive string compare of
                                         // the bus address, and only the first matching device is
@@ -1688,7 +1687,7 @@ namespace PWDO_TCI
 		/// </summary>
 		object IPWFDTConnector.GetCommunicationParent(IPACTwareProjectNode node)
 		{
-			return (IFdtCommunication) this;
+			return this;
 		}
 
 		string IPWFDTConnector.GetUserInterfaceProgId(

@@ -89,7 +89,7 @@ namespace PWDO_TCI {
             }
 
             // read the xml document
-            xnl = ((XmlNode)xml).SelectNodes("//x:InvocationInterface/x:SubsystemList/x:SubsystemItem", xml.NamespaceManager);
+            xnl = xml.SelectNodes("//x:InvocationInterface/x:SubsystemList/x:SubsystemItem", xml.NamespaceManager);
             if (xnl != null) {
                 foreach (XmlElement subEl in xnl) {
                     tmpSubsystemID = xml.GetInformationByElement(subEl, "ID", string.Empty);
